@@ -1,0 +1,4 @@
+// Stand-in for DOTween (DG.Tweening): the scripts only import it.
+namespace DG.Tweening
+{
+}
