@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public Transform transform { get; }
         public GameObject gameObject => this;
-        public bool activeSelf => _active;
         public bool activeInHierarchy => _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
@@ -77,7 +76,6 @@ namespace UnityEngine
         }
 
         public Transform root => parent == null ? this : parent.root;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
     }
 
@@ -123,7 +121,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; internal set; }
     }
 
     /// <summary>
@@ -160,7 +157,6 @@ namespace UnityEngine
 
         public static void RunFrame(float deltaTime)
         {
-            Time.deltaTime = deltaTime;
             _clock += deltaTime;
             Time.time = (float)_clock;
             foreach (var coroutine in Running.ToArray())
