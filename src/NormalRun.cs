@@ -157,12 +157,12 @@ public class NormalRun : BaseWindow
     /// </summary>
     private void OnLiquidEnter()
     {
+        // Starting the task with false stops any running blink first, so the select image then
+        // takes the no-select image's place.
+        liquidCoroutine = StartCoroutine(SetLiquidHighLightTask(false));
         DisPlayObj(true, _liquidSelect);
         DisPlayObj(false, _liquidNoSelect);
         DisPlayObj(false, _liquidHighLight);
-        // Starting the task with false stops any running blink and leaves the no-select image
-        // showing under the select image.
-        liquidCoroutine = StartCoroutine(SetLiquidHighLightTask(false));
     }
 
 
@@ -234,10 +234,10 @@ public class NormalRun : BaseWindow
     /// </summary>
     private void OnGasEnter()
     {
+        gasCoroutine = StartCoroutine(SetGasHighLightTask(false));
         DisPlayObj(true, _gasSelect);
         DisPlayObj(false, _gasNoSelect);
         DisPlayObj(false, _gasHighLight);
-        gasCoroutine = StartCoroutine(SetGasHighLightTask(false));
     }
 
 
@@ -393,10 +393,9 @@ public class NormalRun : BaseWindow
         // Ending the scene before stopping the blinks resets the entities and removes the pending
         // timed tasks.
         ListenerFrameComponent.Instance.normalRunSceneComponent.OnEnd();
-        // Stopping by name only reaches coroutines started by name; the blinks here were started
-        // from an IEnumerator.
-        StopCoroutine("SetLiquidHighLightTask");
-        StopCoroutine("SetGasHighLightTask");
+        // The blinks are stopped through the coroutines they were started as.
+        StopCoroutine(liquidCoroutine);
+        StopCoroutine(gasCoroutine);
         
         
 

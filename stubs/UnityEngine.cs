@@ -98,11 +98,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.Start(this, routine);
 
         public void StopCoroutine(Coroutine routine) => PlayerLoop.Stop(routine);
-
-        // Stops only coroutines started by name (StartCoroutine(string)); nothing here starts one.
-        public void StopCoroutine(string methodName)
-        {
-        }
     }
 
     public sealed class Coroutine
