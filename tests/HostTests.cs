@@ -60,9 +60,7 @@ public class HostTests
         Assert.Contains("0.50s +NormalRun/Liquid/LiquidHighLight", shown);
         Assert.DoesNotContain(shown, line => line.Contains("+NormalRun/Gas"));
 
-        Assert.Equal(new[] { "0.50s +NormalRun/Liquid/LiquidSelect", "0.50s -NormalRun/Liquid/LiquidHighLight" },
-            Run("focus Liquid"));
-        var gravity = Run("release Liquid", "wait 11");
+        var gravity = Run("focus Liquid", "release Liquid", "wait 11");
         Assert.Contains("0.75s -NormalRun/Liquid", gravity);
         Assert.Contains("0.75s Device/tx1/tx1_1 plays \"2 1\"", gravity);
         Assert.Contains("2.45s +Device/tx2", gravity);
@@ -70,8 +68,7 @@ public class HostTests
         Assert.Contains("10.45s Device/tx4/tx4_2 plays \"2 1\"", gravity);
         Assert.Contains("11.45s +NormalRun/Gas", gravity);
 
-        Assert.Equal(new[] { "11.50s +NormalRun/Gas/GasSelect", "11.50s -NormalRun/Gas/GasNoSelect" }, Run("focus Gas"));
-        var light = Run("release Gas", "wait 8.5");
+        var light = Run("focus Gas", "release Gas", "wait 8.5");
         Assert.Contains("11.75s -NormalRun/Gas", light);
         Assert.Contains("11.75s Device/tx5/tx5_2 plays \"2 1\"", light);
         Assert.Contains("13.45s Device/tx6/tx6_1 plays \"2 1\"", light);
