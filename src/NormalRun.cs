@@ -54,10 +54,10 @@ public class NormalRun : BaseWindow
     public override void Init()
     {
         // 返回按钮交互
-        ((InteractableOnFocusReceiver)_returnInteractable.InteractableEvents[0].Receiver).OnFocusOn.AddListener(OnReturnEnter);
-        ((InteractableOnFocusReceiver)_returnInteractable.InteractableEvents[0].Receiver).OnFocusOff.AddListener(OnReturnExit);
-        ((InteractableOnPressReceiver)_returnInteractable.InteractableEvents[1].Receiver).OnPress.AddListener(OnReturnPressed);
-        ((InteractableOnPressReceiver)_returnInteractable.InteractableEvents[1].Receiver).OnRelease.AddListener(OnReturnRelease);
+        _returnInteractable.InteractableEvents[0].Receiver.OnFocusOn.AddListener(OnReturnEnter);
+        _returnInteractable.InteractableEvents[0].Receiver.OnFocusOff.AddListener(OnReturnExit);
+        _returnInteractable.InteractableEvents[1].Receiver.OnPress.AddListener(OnReturnPressed);
+        _returnInteractable.InteractableEvents[1].Receiver.OnRelease.AddListener(OnReturnRelease);
         // Return is wired both through the Interactable receivers and through the pressable
         // button, so a far press and a near touch each play the sound and run the release.
         _returnPressableButtonHoloLens2.ButtonPressed.AddListener(OnReturnPressed);
@@ -378,10 +378,10 @@ public class NormalRun : BaseWindow
         // Listeners are removed with the same delegates that Init added, so showing the view again
         // does not register them twice.
         base.OnViewHide();
-        ((InteractableOnFocusReceiver)_returnInteractable.InteractableEvents[0].Receiver).OnFocusOn.RemoveListener(OnReturnEnter);
-        ((InteractableOnFocusReceiver)_returnInteractable.InteractableEvents[0].Receiver).OnFocusOff.RemoveListener(OnReturnExit);
-        ((InteractableOnPressReceiver)_returnInteractable.InteractableEvents[1].Receiver).OnPress.RemoveListener(OnReturnPressed);
-        ((InteractableOnPressReceiver)_returnInteractable.InteractableEvents[1].Receiver).OnRelease.RemoveListener(OnReturnRelease);
+        _returnInteractable.InteractableEvents[0].Receiver.OnFocusOn.RemoveListener(OnReturnEnter);
+        _returnInteractable.InteractableEvents[0].Receiver.OnFocusOff.RemoveListener(OnReturnExit);
+        _returnInteractable.InteractableEvents[1].Receiver.OnPress.RemoveListener(OnReturnPressed);
+        _returnInteractable.InteractableEvents[1].Receiver.OnRelease.RemoveListener(OnReturnRelease);
         _returnPressableButtonHoloLens2.ButtonPressed.RemoveListener(OnReturnPressed);
         _returnPressableButtonHoloLens2.ButtonReleased.RemoveListener(OnReturnRelease);
 

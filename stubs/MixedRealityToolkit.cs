@@ -7,21 +7,13 @@ using UnityEngine.Events;
 
 namespace Microsoft.MixedReality.Toolkit.UI
 {
-    /// <summary>Holds the events of both receivers, so the scripts' uncast Receiver calls compile too.</summary>
+    /// <summary>Holds the events of both receivers; the scripts reach them through Receiver.</summary>
     public class ReceiverBase
     {
         public UnityEvent OnFocusOn = new UnityEvent();
         public UnityEvent OnFocusOff = new UnityEvent();
         public UnityEvent OnPress = new UnityEvent();
         public UnityEvent OnRelease = new UnityEvent();
-    }
-
-    public class InteractableOnFocusReceiver : ReceiverBase
-    {
-    }
-
-    public class InteractableOnPressReceiver : ReceiverBase
-    {
     }
 
     public class InteractableEvent
@@ -36,8 +28,8 @@ namespace Microsoft.MixedReality.Toolkit.UI
 
         public List<InteractableEvent> InteractableEvents = new List<InteractableEvent>
         {
-            new InteractableEvent { Receiver = new InteractableOnFocusReceiver() },
-            new InteractableEvent { Receiver = new InteractableOnPressReceiver() }
+            new InteractableEvent { Receiver = new ReceiverBase() },
+            new InteractableEvent { Receiver = new ReceiverBase() }
         };
 
         /// <summary>Gaze on or off.</summary>
