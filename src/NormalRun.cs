@@ -146,7 +146,7 @@ public class NormalRun : BaseWindow
         }
         ListenerFrameComponent.Instance.buttonAudioSceneComponent.PlayButtonUnpressAudio();
         // The 245 ms wait lets the release sound play before the view is hidden.
-        await UniTask.Delay(TimeSpan.FromMilliseconds(245), false, PlayerLoopTiming.Update, default);
+        await UniTask.Delay(TimeSpan.FromMilliseconds(245));
 
         HideThisView();
         ShowView(typeof(DeviceRun));
@@ -200,7 +200,7 @@ public class NormalRun : BaseWindow
         ListenerFrameComponent.Instance.buttonAudioSceneComponent.PlayButtonUnpressAudio();
         // Same 245 ms pause as the return button, so the release sound plays before the gravity
         // step starts.
-        await UniTask.Delay(TimeSpan.FromMilliseconds(245), false, PlayerLoopTiming.Update, default);
+        await UniTask.Delay(TimeSpan.FromMilliseconds(245));
 
         
         ListenerFrameComponent.Instance.normalRunSceneComponent.EnterGravity();
@@ -316,7 +316,7 @@ public class NormalRun : BaseWindow
         
         ListenerFrameComponent.Instance.buttonAudioSceneComponent.PlayButtonUnpressAudio();
         // Same 245 ms pause before the light step starts.
-        await UniTask.Delay(TimeSpan.FromMilliseconds(245), false, PlayerLoopTiming.Update, default);
+        await UniTask.Delay(TimeSpan.FromMilliseconds(245));
         
         ListenerFrameComponent.Instance.normalRunSceneComponent.EnterLight();
         DisPlayObj(false, _gasPressableButtonHoloLens2.gameObject);

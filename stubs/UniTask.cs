@@ -3,22 +3,15 @@
 using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
-using System.Threading;
 using UnityEngine;
 
 namespace Cysharp.Threading.Tasks
 {
-    public enum PlayerLoopTiming
-    {
-        Update
-    }
-
     public struct UniTask
     {
         private float _seconds;
 
-        public static UniTask Delay(TimeSpan delayTimeSpan, bool ignoreTimeScale = false,
-            PlayerLoopTiming delayTiming = PlayerLoopTiming.Update, CancellationToken cancellationToken = default)
+        public static UniTask Delay(TimeSpan delayTimeSpan)
         {
             return new UniTask { _seconds = (float)delayTimeSpan.TotalSeconds };
         }
